@@ -1,0 +1,36 @@
+// Stand-in for BepInEx, the plugin loader: the plugin's base class and the attributes that it
+// reads to load a plugin.
+using System;
+
+namespace BepInEx
+{
+    public class BaseUnityPlugin : UnityEngine.MonoBehaviour
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class BepInPlugin : Attribute
+    {
+        public string GUID { get; }
+        public string Name { get; }
+        public string Version { get; }
+
+        public BepInPlugin(string GUID, string Name, string Version)
+        {
+            this.GUID = GUID;
+            this.Name = Name;
+            this.Version = Version;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class BepInDependency : Attribute
+    {
+        public string DependencyGUID { get; }
+
+        public BepInDependency(string DependencyGUID)
+        {
+            this.DependencyGUID = DependencyGUID;
+        }
+    }
+}
