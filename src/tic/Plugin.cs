@@ -183,8 +183,8 @@ namespace tic
 
 
 
-                // Player lanes use negated amplitudes, so they circle in the opposite direction to
-                // the opponent lanes.
+                // Player lanes use negated amplitudes, so they circle in the same direction as the
+                // opponent lanes, half a turn apart.
                 self.playerStrums[0].pos.x += -3f * (float)offsetNoteBFA;
                 self.playerStrums[1].pos.x += -3f * (float)offsetNoteBFD;
                 self.playerStrums[2].pos.x += -3f * (float)offsetNoteBFJ;
