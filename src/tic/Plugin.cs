@@ -10,14 +10,14 @@ using RWF.Swagshit;
 namespace tic
 {
     [BepInPlugin(PLUGIN_GUID, PLUGIN_NAME, PLUGIN_VERSION)]
-    [BepInDependency(kys)]
+    [BepInDependency(RWF_GUID)]
     internal class Plugin : BaseUnityPlugin
     {
         public const string PLUGIN_GUID = "the.charts.ever";
         public const string PLUGIN_NAME = "the charts ever";
         public const string PLUGIN_VERSION = "2.0.0";
 
-        public const string kys = "silky.rwf";
+        public const string RWF_GUID = "silky.rwf";
 
 
         private bool init;
@@ -67,10 +67,10 @@ namespace tic
         {
             // Phase grows with song position and scales with tempo; at 160 bpm it advances one
             // radian every 350 ms of song time.
-            float piss = ((Conductor.songPosition / 350) * (Conductor.bpm / 160f));
+            float phase = ((Conductor.songPosition / 350) * (Conductor.bpm / 160f));
             // A quarter of the speed of the value above: at 640 bpm it advances one radian every
             // 350 ms, at 160 bpm every 1400 ms.
-            float fart = ((Conductor.songPosition / 350) * (Conductor.bpm / 640f));
+            float slowPhase = ((Conductor.songPosition / 350) * (Conductor.bpm / 640f));
             // A new generator is made every frame and is only read by the Thearchy BSide shake.
             System.Random rand = new System.Random();
 
@@ -86,15 +86,15 @@ namespace tic
             {
                 // Each lane is offset by 2 radians from the one before, so the eight lanes sway
                 // out of step with an amplitude of 5.
-                double offsetDad1 = 5 * Math.Sin(piss + (0f)) * (1 + 0f);
-                double offsetDad2 = 5 * Math.Sin(piss + (2f)) * (1 + 0f);
-                double offsetDad3 = 5 * Math.Sin(piss + (4f)) * (1 + 0f);
-                double offsetDad4 = 5 * Math.Sin(piss + (6f)) * (1 + 0f);
+                double offsetDad1 = 5 * Math.Sin(phase + (0f)) * (1 + 0f);
+                double offsetDad2 = 5 * Math.Sin(phase + (2f)) * (1 + 0f);
+                double offsetDad3 = 5 * Math.Sin(phase + (4f)) * (1 + 0f);
+                double offsetDad4 = 5 * Math.Sin(phase + (6f)) * (1 + 0f);
 
-                double offsetBF1 = 5 * Math.Sin(piss + (8f)) * (1 + 0f);
-                double offsetBF2 = 5 * Math.Sin(piss + (10f)) * (1 + 0f);
-                double offsetBF3 = 5 * Math.Sin(piss + (12f)) * (1 + 0f);
-                double offsetBF4 = 5 * Math.Sin(piss + (14f)) * (1 + 0f);
+                double offsetBF1 = 5 * Math.Sin(phase + (8f)) * (1 + 0f);
+                double offsetBF2 = 5 * Math.Sin(phase + (10f)) * (1 + 0f);
+                double offsetBF3 = 5 * Math.Sin(phase + (12f)) * (1 + 0f);
+                double offsetBF4 = 5 * Math.Sin(phase + (14f)) * (1 + 0f);
 
 
                 // These add to pos.x every frame rather than setting it.
@@ -113,18 +113,18 @@ namespace tic
             // lanes leading by 0.2 radians each.
             if (self.SONG.Name == "Quaternion" && !ballsOptions.boringMode.Value && Conductor.curBeat >= 0)
             {
-                double offsetNoteDadA = Math.Sin(fart - 0.6000000000000001);
-                double offsetNoteDadD = Math.Sin(fart - 0.4);
-                double offsetNoteDadJ = Math.Sin(fart - 0.2);
-                double offsetNoteDadL = Math.Sin(fart - 0.0);
+                double offsetNoteDadA = Math.Sin(slowPhase - 0.6000000000000001);
+                double offsetNoteDadD = Math.Sin(slowPhase - 0.4);
+                double offsetNoteDadJ = Math.Sin(slowPhase - 0.2);
+                double offsetNoteDadL = Math.Sin(slowPhase - 0.0);
 
-                double offsetNoteBFA = Math.Sin(fart + 0.0);
-                double offsetNoteBFD = Math.Sin(fart + 0.2);
-                double offsetNoteBFJ = Math.Sin(fart + 0.4);
-                double offsetNoteBFL = Math.Sin(fart + 0.6000000000000001);
+                double offsetNoteBFA = Math.Sin(slowPhase + 0.0);
+                double offsetNoteBFD = Math.Sin(slowPhase + 0.2);
+                double offsetNoteBFJ = Math.Sin(slowPhase + 0.4);
+                double offsetNoteBFL = Math.Sin(slowPhase + 0.6000000000000001);
 
 
-                double offsetDad = Math.Sin(fart + (0f)) * (1 + 0f);
+                double offsetDad = Math.Sin(slowPhase + (0f)) * (1 + 0f);
 
                 self.opponentStrums[0].pos.x += 10f * (float)offsetNoteDadA;
                 self.opponentStrums[1].pos.x += 10f * (float)offsetNoteDadD;
@@ -149,25 +149,25 @@ namespace tic
                 self.pages[1].Container.x = rand.Next(-5, 5);
                 self.pages[1].Container.y = rand.Next(-3, 3);
 
-                double offsetNoteDadA = Math.Sin(piss + (0f)) * (1 + 0f);
-                double offsetNoteDadD = Math.Sin(piss + (2f)) * (1 + 0f);
-                double offsetNoteDadJ = Math.Sin(piss + (4f)) * (1 + 0f);
-                double offsetNoteDadL = Math.Sin(piss + (6f)) * (1 + 0f);
+                double offsetNoteDadA = Math.Sin(phase + (0f)) * (1 + 0f);
+                double offsetNoteDadD = Math.Sin(phase + (2f)) * (1 + 0f);
+                double offsetNoteDadJ = Math.Sin(phase + (4f)) * (1 + 0f);
+                double offsetNoteDadL = Math.Sin(phase + (6f)) * (1 + 0f);
 
-                double offsetNoteBFA = Math.Sin(piss + (8f)) * (1 + 0f);
-                double offsetNoteBFD = Math.Sin(piss + (10f)) * (1 + 0f);
-                double offsetNoteBFJ = Math.Sin(piss + (12f)) * (1 + 0f);
-                double offsetNoteBFL = Math.Sin(piss + (14f)) * (1 + 0f);
+                double offsetNoteBFA = Math.Sin(phase + (8f)) * (1 + 0f);
+                double offsetNoteBFD = Math.Sin(phase + (10f)) * (1 + 0f);
+                double offsetNoteBFJ = Math.Sin(phase + (12f)) * (1 + 0f);
+                double offsetNoteBFL = Math.Sin(phase + (14f)) * (1 + 0f);
 
-                double offsetNoteDadS = Math.Cos(piss + (0f)) * (1 + 0f);
-                double offsetNoteDadF = Math.Cos(piss + (2f)) * (1 + 0f);
-                double offsetNoteDadK = Math.Cos(piss + (4f)) * (1 + 0f);
-                double offsetNoteDadQuote = Math.Cos(piss + (6f)) * (1 + 0f);
+                double offsetNoteDadS = Math.Cos(phase + (0f)) * (1 + 0f);
+                double offsetNoteDadF = Math.Cos(phase + (2f)) * (1 + 0f);
+                double offsetNoteDadK = Math.Cos(phase + (4f)) * (1 + 0f);
+                double offsetNoteDadQuote = Math.Cos(phase + (6f)) * (1 + 0f);
 
-                double offsetNoteBFR = Math.Cos(piss + (8f)) * (1 + 0f);
-                double offsetNoteBFU = Math.Cos(piss + (10f)) * (1 + 0f);
-                double offsetNoteBFO = Math.Cos(piss + (12f)) * (1 + 0f);
-                double offsetNoteBFP = Math.Cos(piss + (14f)) * (1 + 0f);
+                double offsetNoteBFR = Math.Cos(phase + (8f)) * (1 + 0f);
+                double offsetNoteBFU = Math.Cos(phase + (10f)) * (1 + 0f);
+                double offsetNoteBFO = Math.Cos(phase + (12f)) * (1 + 0f);
+                double offsetNoteBFP = Math.Cos(phase + (14f)) * (1 + 0f);
 
                 self.opponentStrums[0].pos.x += 3f * (float)offsetNoteDadA;
                 self.opponentStrums[1].pos.x += 3f * (float)offsetNoteDadD;
