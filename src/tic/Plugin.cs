@@ -113,29 +113,29 @@ namespace tic
             // lanes leading by 0.2 radians each.
             if (self.SONG.Name == "Quaternion" && !ballsOptions.boringMode.Value && Conductor.curBeat >= 0)
             {
-                double offsetNoteDadA = Math.Sin(slowPhase - 0.6000000000000001);
-                double offsetNoteDadD = Math.Sin(slowPhase - 0.4);
-                double offsetNoteDadJ = Math.Sin(slowPhase - 0.2);
-                double offsetNoteDadL = Math.Sin(slowPhase - 0.0);
+                double offsetNoteDad1 = Math.Sin(slowPhase - 0.6000000000000001);
+                double offsetNoteDad2 = Math.Sin(slowPhase - 0.4);
+                double offsetNoteDad3 = Math.Sin(slowPhase - 0.2);
+                double offsetNoteDad4 = Math.Sin(slowPhase - 0.0);
 
-                double offsetNoteBFA = Math.Sin(slowPhase + 0.0);
-                double offsetNoteBFD = Math.Sin(slowPhase + 0.2);
-                double offsetNoteBFJ = Math.Sin(slowPhase + 0.4);
-                double offsetNoteBFL = Math.Sin(slowPhase + 0.6000000000000001);
+                double offsetNoteBF1 = Math.Sin(slowPhase + 0.0);
+                double offsetNoteBF2 = Math.Sin(slowPhase + 0.2);
+                double offsetNoteBF3 = Math.Sin(slowPhase + 0.4);
+                double offsetNoteBF4 = Math.Sin(slowPhase + 0.6000000000000001);
 
 
                 double offsetDad = Math.Sin(slowPhase + (0f)) * (1 + 0f);
 
-                self.opponentStrums[0].pos.x += 10f * (float)offsetNoteDadA;
-                self.opponentStrums[1].pos.x += 10f * (float)offsetNoteDadD;
-                self.opponentStrums[2].pos.x += 10f * (float)offsetNoteDadJ;
-                self.opponentStrums[3].pos.x += 10f * (float)offsetNoteDadL;
+                self.opponentStrums[0].pos.x += 10f * (float)offsetNoteDad1;
+                self.opponentStrums[1].pos.x += 10f * (float)offsetNoteDad2;
+                self.opponentStrums[2].pos.x += 10f * (float)offsetNoteDad3;
+                self.opponentStrums[3].pos.x += 10f * (float)offsetNoteDad4;
 
                 // The negative sign makes the player lanes sway opposite to the opponent lanes.
-                self.playerStrums[0].pos.x += -10f * (float)offsetNoteBFA;
-                self.playerStrums[1].pos.x += -10f * (float)offsetNoteBFD;
-                self.playerStrums[2].pos.x += -10f * (float)offsetNoteBFJ;
-                self.playerStrums[3].pos.x += -10f * (float)offsetNoteBFL;
+                self.playerStrums[0].pos.x += -10f * (float)offsetNoteBF1;
+                self.playerStrums[1].pos.x += -10f * (float)offsetNoteBF2;
+                self.playerStrums[2].pos.x += -10f * (float)offsetNoteBF3;
+                self.playerStrums[3].pos.x += -10f * (float)offsetNoteBF4;
 
                 // The opponent character bobs vertically in phase with the lanes, amplitude 10.
                 self.dad.pos.y += 10f * (float)offsetDad;
@@ -149,51 +149,51 @@ namespace tic
                 self.pages[1].Container.x = rand.Next(-5, 5);
                 self.pages[1].Container.y = rand.Next(-3, 3);
 
-                double offsetNoteDadA = Math.Sin(phase + (0f)) * (1 + 0f);
-                double offsetNoteDadD = Math.Sin(phase + (2f)) * (1 + 0f);
-                double offsetNoteDadJ = Math.Sin(phase + (4f)) * (1 + 0f);
-                double offsetNoteDadL = Math.Sin(phase + (6f)) * (1 + 0f);
+                double offsetNoteDadX1 = Math.Sin(phase + (0f)) * (1 + 0f);
+                double offsetNoteDadX2 = Math.Sin(phase + (2f)) * (1 + 0f);
+                double offsetNoteDadX3 = Math.Sin(phase + (4f)) * (1 + 0f);
+                double offsetNoteDadX4 = Math.Sin(phase + (6f)) * (1 + 0f);
 
-                double offsetNoteBFA = Math.Sin(phase + (8f)) * (1 + 0f);
-                double offsetNoteBFD = Math.Sin(phase + (10f)) * (1 + 0f);
-                double offsetNoteBFJ = Math.Sin(phase + (12f)) * (1 + 0f);
-                double offsetNoteBFL = Math.Sin(phase + (14f)) * (1 + 0f);
+                double offsetNoteBFX1 = Math.Sin(phase + (8f)) * (1 + 0f);
+                double offsetNoteBFX2 = Math.Sin(phase + (10f)) * (1 + 0f);
+                double offsetNoteBFX3 = Math.Sin(phase + (12f)) * (1 + 0f);
+                double offsetNoteBFX4 = Math.Sin(phase + (14f)) * (1 + 0f);
 
-                double offsetNoteDadS = Math.Cos(phase + (0f)) * (1 + 0f);
-                double offsetNoteDadF = Math.Cos(phase + (2f)) * (1 + 0f);
-                double offsetNoteDadK = Math.Cos(phase + (4f)) * (1 + 0f);
-                double offsetNoteDadQuote = Math.Cos(phase + (6f)) * (1 + 0f);
+                double offsetNoteDadY1 = Math.Cos(phase + (0f)) * (1 + 0f);
+                double offsetNoteDadY2 = Math.Cos(phase + (2f)) * (1 + 0f);
+                double offsetNoteDadY3 = Math.Cos(phase + (4f)) * (1 + 0f);
+                double offsetNoteDadY4 = Math.Cos(phase + (6f)) * (1 + 0f);
 
-                double offsetNoteBFR = Math.Cos(phase + (8f)) * (1 + 0f);
-                double offsetNoteBFU = Math.Cos(phase + (10f)) * (1 + 0f);
-                double offsetNoteBFO = Math.Cos(phase + (12f)) * (1 + 0f);
-                double offsetNoteBFP = Math.Cos(phase + (14f)) * (1 + 0f);
+                double offsetNoteBFY1 = Math.Cos(phase + (8f)) * (1 + 0f);
+                double offsetNoteBFY2 = Math.Cos(phase + (10f)) * (1 + 0f);
+                double offsetNoteBFY3 = Math.Cos(phase + (12f)) * (1 + 0f);
+                double offsetNoteBFY4 = Math.Cos(phase + (14f)) * (1 + 0f);
 
-                self.opponentStrums[0].pos.x += 3f * (float)offsetNoteDadA;
-                self.opponentStrums[1].pos.x += 3f * (float)offsetNoteDadD;
-                self.opponentStrums[2].pos.x += 3f * (float)offsetNoteDadJ;
-                self.opponentStrums[3].pos.x += 3f * (float)offsetNoteDadL;
+                self.opponentStrums[0].pos.x += 3f * (float)offsetNoteDadX1;
+                self.opponentStrums[1].pos.x += 3f * (float)offsetNoteDadX2;
+                self.opponentStrums[2].pos.x += 3f * (float)offsetNoteDadX3;
+                self.opponentStrums[3].pos.x += 3f * (float)offsetNoteDadX4;
 
                 // Sine drives x and cosine drives y with the same phase, so each lane traces an
                 // ellipse 3 wide and 2 tall.
-                self.opponentStrums[0].pos.y += 2f * (float)offsetNoteDadS;
-                self.opponentStrums[1].pos.y += 2f * (float)offsetNoteDadF;
-                self.opponentStrums[2].pos.y += 2f * (float)offsetNoteDadK;
-                self.opponentStrums[3].pos.y += 2f * (float)offsetNoteDadQuote;
+                self.opponentStrums[0].pos.y += 2f * (float)offsetNoteDadY1;
+                self.opponentStrums[1].pos.y += 2f * (float)offsetNoteDadY2;
+                self.opponentStrums[2].pos.y += 2f * (float)offsetNoteDadY3;
+                self.opponentStrums[3].pos.y += 2f * (float)offsetNoteDadY4;
 
 
 
                 // Player lanes use negated amplitudes, so they circle in the same direction as the
                 // opponent lanes, half a turn apart.
-                self.playerStrums[0].pos.x += -3f * (float)offsetNoteBFA;
-                self.playerStrums[1].pos.x += -3f * (float)offsetNoteBFD;
-                self.playerStrums[2].pos.x += -3f * (float)offsetNoteBFJ;
-                self.playerStrums[3].pos.x += -3f * (float)offsetNoteBFL;
+                self.playerStrums[0].pos.x += -3f * (float)offsetNoteBFX1;
+                self.playerStrums[1].pos.x += -3f * (float)offsetNoteBFX2;
+                self.playerStrums[2].pos.x += -3f * (float)offsetNoteBFX3;
+                self.playerStrums[3].pos.x += -3f * (float)offsetNoteBFX4;
 
-                self.playerStrums[0].pos.y += -2f * (float)offsetNoteBFR;
-                self.playerStrums[1].pos.y += -2f * (float)offsetNoteBFU;
-                self.playerStrums[2].pos.y += -2f * (float)offsetNoteBFO;
-                self.playerStrums[3].pos.y += -2f * (float)offsetNoteBFP;
+                self.playerStrums[0].pos.y += -2f * (float)offsetNoteBFY1;
+                self.playerStrums[1].pos.y += -2f * (float)offsetNoteBFY2;
+                self.playerStrums[2].pos.y += -2f * (float)offsetNoteBFY3;
+                self.playerStrums[3].pos.y += -2f * (float)offsetNoteBFY4;
             }
         }
 

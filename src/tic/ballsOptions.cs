@@ -29,13 +29,13 @@ namespace tic
             new OpTab(this, "fuckin options idk")};
 
             // Labels share the checkbox y positions so each sits beside its box.
-            OpCheckBox invulunCheckBox = new OpCheckBox(invulny, new Vector2(45, 530));
+            OpCheckBox invulnyCheckBox = new OpCheckBox(invulny, new Vector2(45, 530));
             OpCheckBox boringModeCheckbox = new OpCheckBox(boringMode, new Vector2(45, 494));
-            invulunCheckBox.colorEdge = Color.red;
+            invulnyCheckBox.colorEdge = Color.red;
             this.Tabs[0].AddItems(new UIelement[]
             {
-                invulunCheckBox,
-                    new OpLabel(81, 530, OptionInterface.Translate("Invincibility")) { bumpBehav = invulunCheckBox.bumpBehav, color = invulunCheckBox.colorEdge },
+                invulnyCheckBox,
+                    new OpLabel(81, 530, OptionInterface.Translate("Invincibility")) { bumpBehav = invulnyCheckBox.bumpBehav, color = invulnyCheckBox.colorEdge },
 
                 boringModeCheckbox,
                     new OpLabel(81, 494, OptionInterface.Translate("boring mode (disables modcharts)")) { bumpBehav = boringModeCheckbox.bumpBehav },
