@@ -67,10 +67,10 @@ namespace tic
         {
             // Phase grows with song position and scales with tempo; at 160 bpm it advances one
             // radian every 350 ms of song time.
-            float phase = ((Conductor.songPosition / 350) * (Conductor.bpm / 160f));
+            float phase = (Conductor.songPosition / 350) * (Conductor.bpm / 160f);
             // A quarter of the speed of the value above: at 640 bpm it advances one radian every
             // 350 ms, at 160 bpm every 1400 ms.
-            float slowPhase = ((Conductor.songPosition / 350) * (Conductor.bpm / 640f));
+            float slowPhase = (Conductor.songPosition / 350) * (Conductor.bpm / 640f);
             // A new generator is made every frame and is only read by the Thearchy BSide shake.
             System.Random rand = new System.Random();
 
@@ -113,7 +113,7 @@ namespace tic
             // lanes leading by 0.2 radians each.
             if (self.SONG.Name == "Quaternion" && !ballsOptions.boringMode.Value && Conductor.curBeat >= 0)
             {
-                double offsetNoteDad1 = Math.Sin(slowPhase - 0.6000000000000001);
+                double offsetNoteDad1 = Math.Sin(slowPhase - 0.6);
                 double offsetNoteDad2 = Math.Sin(slowPhase - 0.4);
                 double offsetNoteDad3 = Math.Sin(slowPhase - 0.2);
                 double offsetNoteDad4 = Math.Sin(slowPhase - 0.0);
@@ -121,7 +121,7 @@ namespace tic
                 double offsetNoteBF1 = Math.Sin(slowPhase + 0.0);
                 double offsetNoteBF2 = Math.Sin(slowPhase + 0.2);
                 double offsetNoteBF3 = Math.Sin(slowPhase + 0.4);
-                double offsetNoteBF4 = Math.Sin(slowPhase + 0.6000000000000001);
+                double offsetNoteBF4 = Math.Sin(slowPhase + 0.6);
 
 
                 double offsetDad = Math.Sin(slowPhase + (0f)) * (1 + 0f);
